@@ -74,7 +74,7 @@ namespace EQ2GuildChat
 		public void ViewItem(int itemId)
         {
             this.Show();
-            Browser.Navigate("");
+            Browser.Navigate(Properties.Settings.Default.ItemUrl + itemId);
         }
 
 		private void ItemBrowser_FormClosing(object sender, FormClosingEventArgs e)
