@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -87,7 +88,7 @@ namespace EQ2GuildChat.Tests
 			FormEQ2GuildChat a = Session.Start("Aranel", "Lions");
 			for (int i = 0; i < 5; i++)
 				Session.OpenTell(a, "Nobody").Close();
-			PlayerData pd = Session.Get<System.Collections.Generic.Dictionary<string, PlayerData>>(a, "Players")["Nobody"];
+			PlayerData pd = Session.Get<Dictionary<string, PlayerData>>(a, "Players")["Nobody"];
 			Assert.Equal(3, pd.InfoTries);
 			Assert.Equal(0, pd.Level);
 		}
