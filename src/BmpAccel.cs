@@ -64,14 +64,14 @@ namespace EQ2GuildChat
 		}
 
 		/// <summary>
-		/// p counts from 0, not from s, and e equal to s divides by zero. Example: r1=0xe3 (227),
+		/// p counts from s, and e equal to s divides by zero. Example: r1=0xe3 (227),
 		/// r2=0x87 (135), s=0, e=10, p=5 gives (-92*5/10)+227 = 181.
 		/// </summary>
 		private Color InterpolateColor(int r1, int g1, int b1, int r2, int g2, int b2, int s, int e, int p)
 		{
-			int r = ((r2 - r1) * p / (e - s)) + r1;
-			int g = ((g2 - g1) * p / (e - s)) + g1;
-			int b = ((b2 - b1) * p / (e - s)) + b1;
+			int r = ((r2 - r1) * (p - s) / (e - s)) + r1;
+			int g = ((g2 - g1) * (p - s) / (e - s)) + g1;
+			int b = ((b2 - b1) * (p - s) / (e - s)) + b1;
 			return Color.FromArgb(r, g, b);
 		}
 
@@ -80,6 +80,7 @@ namespace EQ2GuildChat
 			int wd, ht;
 			wd = bitmap.Width;
 			ht = bitmap.Height;
+			Lock();
 			for (int i = 0; i < ht; i++)
 			{
 				Color lc = InterpolateColor(0xe3, 0xef, 0xe1, 0x87, 0xad, 0xe4, 0, ht - 1, i);
@@ -98,7 +99,7 @@ namespace EQ2GuildChat
 			SetPixel(wd - 2, ht - 2, 0x3b, 0x61, 0x9c);
 	
 			for (int i = 2; i < ht - 2; i++)
-				SetPixel(wd - 1, i, InterpolateColor(0x7F, 0xB1, 0xFA, 0x11, 0x46, 0x9F, 2, wd - 3, i)); // Right
+				SetPixel(wd - 1, i, InterpolateColor(0x7F, 0xB1, 0xFA, 0x11, 0x46, 0x9F, 2, ht - 3, i)); // Right
 
 			SetPixel(0, 0, BGColor);
 			SetPixel(0, ht - 2, BGColor);

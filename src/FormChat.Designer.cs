@@ -216,7 +216,7 @@ namespace EQ2GuildChat
 		{
 			ChatLog.Add(new ChatMessage(From, UnEscapeString(msg)));
 			UpdateChat();
-			FlashWindow(this.Handle, false);	
+			FlashWindow(this.Handle, true);	
 		}
 
 		public void UpdateChat()

@@ -138,5 +138,16 @@ namespace EQ2GuildChat.Tests
 			Session.Find(gs, "TBPlayerName").Text = "";
 			Assert.False(ok.Enabled);
 		}
+
+		[Fact]
+		public void BackgroundPaintsATallBitmap()
+		{
+			BmpAccel accel = new BmpAccel();
+			accel.bitmap = new System.Drawing.Bitmap(8, 40, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+			typeof(BmpAccel).GetMethod("PaintBackground", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(accel, new object[] { System.Drawing.Color.Black });
+			Assert.Equal(0xe3efe1, accel.bitmap.GetPixel(3, 0).ToArgb() & 0xffffff);
+			Assert.Equal(0x7fb1fa, accel.bitmap.GetPixel(7, 2).ToArgb() & 0xffffff);
+			Assert.Equal(0x11469f, accel.bitmap.GetPixel(7, 37).ToArgb() & 0xffffff);
+		}
 	}
 }
