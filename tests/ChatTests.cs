@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -143,8 +146,8 @@ namespace EQ2GuildChat.Tests
 		public void BackgroundPaintsATallBitmap()
 		{
 			BmpAccel accel = new BmpAccel();
-			accel.bitmap = new System.Drawing.Bitmap(8, 40, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-			typeof(BmpAccel).GetMethod("PaintBackground", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(accel, new object[] { System.Drawing.Color.Black });
+			accel.bitmap = new Bitmap(8, 40, PixelFormat.Format24bppRgb);
+			typeof(BmpAccel).GetMethod("PaintBackground", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(accel, new object[] { Color.Black });
 			Assert.Equal(0xe3efe1, accel.bitmap.GetPixel(3, 0).ToArgb() & 0xffffff);
 			Assert.Equal(0x7fb1fa, accel.bitmap.GetPixel(7, 2).ToArgb() & 0xffffff);
 			Assert.Equal(0x11469f, accel.bitmap.GetPixel(7, 37).ToArgb() & 0xffffff);
