@@ -293,8 +293,6 @@ namespace EQ2GuildChat
 				startat -= size.Height;
 				if (startat < ChatPanel.Height)
 				{
-					Rectangle rect;
-					rect = new Rectangle(msgx, startat, size.Width, size.Height);
 					Brush brush;
 					if ((idx & 1) == 0)
 						brush = gs.GetBrush(ChatColors.Background1);
