@@ -424,10 +424,8 @@ namespace EQ2GuildChat
 			int y = 0;
 			Font namefont = new Font("Arial", 10, FontStyle.Bold | FontStyle.Italic);
 			Font infofont = new Font("Arial", 8, FontStyle.Regular);
-			Brush brush;
 			Brush textbrush = new SolidBrush(Color.FromArgb(0, 0, 128));
 			Brush infobrush = new SolidBrush(Color.FromArgb(0, 0, 0));
-			brush = new SolidBrush(Color.FromArgb(255, 255, 255));
 			e.Graphics.PageUnit = GraphicsUnit.Pixel;
 			x = 3;
 			y = 3;
@@ -442,7 +440,6 @@ namespace EQ2GuildChat
 			else
 				info = pd.Level + " " + pd.Sex + " " + pd.Race + " " + pd.Class;
 			e.Graphics.DrawString(info, infofont, infobrush, x, y);
-			brush.Dispose();
 			textbrush.Dispose();
 			infobrush.Dispose();
 			namefont.Dispose();
