@@ -404,7 +404,7 @@ namespace EQ2GuildChat
 
 		private void ChatMsg_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			if (e.KeyChar == (char)13)
+			if (e.KeyChar == (char)Keys.Enter)
 				SendMessage();
 		}
 		public void SetPlayerData(PlayerData newpd)
