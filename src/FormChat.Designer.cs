@@ -362,13 +362,11 @@ namespace EQ2GuildChat
 		}
 		private string UnEscapeString(string instr)
 		{
-			string outstr;
-			outstr = instr.Replace("&lt;", "<");
-			instr = outstr.Replace("&gt;", ">");
-			outstr = instr.Replace("&quot;", "\"");
-			instr = outstr.Replace("&apos;", "'");
-			outstr = instr.Replace("&amp;", "&");
-			return outstr;
+			return instr.Replace("&lt;", "<")
+				.Replace("&gt;", ">")
+				.Replace("&quot;", "\"")
+				.Replace("&apos;", "'")
+				.Replace("&amp;", "&");
 		}
 
 		private void SendMessage()
